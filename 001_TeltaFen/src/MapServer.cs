@@ -204,7 +204,7 @@ namespace TeltaFen
 
 
 
-            string tempPath = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen\Drawing_" + Guid.NewGuid().ToString("N") + ".png");
+            string tempPath = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen/Drawing_" + Guid.NewGuid().ToString("N") + ".png");
 
             isBusy = true;
             tilePaintParam.Name = name.ToUpper();
@@ -263,7 +263,7 @@ namespace TeltaFen
             List<string> cacheFiles = new List<string>();
             for (int r = rowFrom; r <= rowTo; r++)
             {
-                string tileDir = Path.Combine(tilePath, String.Format("L{0:D2}\\R{1:x8}", level, r));
+                string tileDir = Path.Combine(tilePath, String.Format("L{0:D2}/R{1:x8}", level, r));
                 try
                 {
                     if (!Directory.Exists(tileDir))
@@ -294,7 +294,7 @@ namespace TeltaFen
                             int iPixelSize = Image.GetPixelFormatSize(sourceImage.PixelFormat) / 8;
                             for (int i = 0; i < tileHeight; i++)
                             {
-                                System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt32() + rectSource.Left * iPixelSize +
+                                System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt64() + rectSource.Left * iPixelSize +
                                     (rectSource.Top + i) * sourceData.Stride);
                                 Marshal.Copy(pSource, tileBuffer, i * tileData.Stride, tileData.Stride);
                             }
@@ -341,7 +341,7 @@ namespace TeltaFen
         public void session_EventCache(string name, double xmin, double ymin, double xmax, double ymax, int pcx, int pcy, int dpi, bool huanyuan, bool fixedAnnotationSize, bool highQuality,
             string tilePath, bool cacheAsFile, DateTime expired, int compressLevel, int tileWidth, int tileHeight, int level, int rowFrom, int colFrom, int rowTo, int colTo)
         {
-            string tempPath = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen\Drawing_" + Guid.NewGuid().ToString("N") + ".png");
+            string tempPath = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen/Drawing_" + Guid.NewGuid().ToString("N") + ".png");
             #region 调用 draw 绘制
             tilePaintParam.Name = name.ToUpper();
             tilePaintParam.XMin = xmin;
@@ -431,7 +431,7 @@ namespace TeltaFen
                                         int iPixelSize = Image.GetPixelFormatSize(sourceImage.PixelFormat) / 8;
                                         for (int i = 0; i < tileHeight; i++)
                                         {
-                                            System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt32() + rectSource.Left * iPixelSize +
+                                            System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt64() + rectSource.Left * iPixelSize +
                                                 (rectSource.Top + i) * sourceData.Stride);
                                             Marshal.Copy(pSource, tileBuffer, i * tileData.Stride, tileData.Stride);
                                         }
@@ -470,7 +470,7 @@ namespace TeltaFen
                                             tileImage.UnlockBits(tileData);
                                             if (compressLevel > 0)
                                             {
-                                                string tempfile = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen\Compressing_" + Guid.NewGuid().ToString("N") + ".png");
+                                                string tempfile = Path.Combine(TileHelper.GetTempFolder(), @"TeltaFen/Compressing_" + Guid.NewGuid().ToString("N") + ".png");
                                                 //压缩瓦片
                                                 tileImage.Save(tempfile);
                                                 session_EventCompress(new string[] { tempfile }, compressLevel);
@@ -581,7 +581,7 @@ namespace TeltaFen
                 List<string> cacheFiles = new List<string>();
                 for (int r = rowFrom; r <= rowTo; r++)
                 {
-                    string tileDir = Path.Combine(tilePath, String.Format("L{0:D2}\\R{1:x8}", level, r));
+                    string tileDir = Path.Combine(tilePath, String.Format("L{0:D2}/R{1:x8}", level, r));
                     try
                     {
                         if (!Directory.Exists(tileDir))
@@ -612,7 +612,7 @@ namespace TeltaFen
                                 int iPixelSize = Image.GetPixelFormatSize(sourceImage.PixelFormat) / 8;
                                 for (int i = 0; i < tileHeight; i++)
                                 {
-                                    System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt32() + rectSource.Left * iPixelSize +
+                                    System.IntPtr pSource = new IntPtr(sourceData.Scan0.ToInt64() + rectSource.Left * iPixelSize +
                                         (rectSource.Top + i) * sourceData.Stride);
                                     Marshal.Copy(pSource, tileBuffer, i * tileData.Stride, tileData.Stride);
                                 }

@@ -16,7 +16,7 @@ namespace TeltaFen
       Process current = Process.GetCurrentProcess();
       string[] args = Environment.GetCommandLineArgs();
       string host = "localhost";
-      string port = "GarnebexTile";
+      string port = "CivTile";
       foreach (string arg in args)
       {
         if (arg.StartsWith("host:"))

@@ -118,9 +118,9 @@ namespace TeltaFen
                             xmin, xmax, ymin, ymax, out rowFrom, out rowTo, out colFrom, out colTo);
                         TilePollingLevelState levelState = new TilePollingLevelState();
                         levelState.LevelID = lodInfo.LevelID;
-                        levelState.CurrentTile = 0;
+                        levelState.CurrentTileCount = 0;
                         levelState.TileCount = (rowTo - rowFrom + 1) * (colTo - colFrom + 1);
-                        state.TotalTiles += levelState.TileCount;
+                        state.TotalTileCount += levelState.TileCount;
                         state.LevelStates.Add(levelState);
                     }
                 }
@@ -167,7 +167,7 @@ namespace TeltaFen
                     lock (pollingState)
                     {
                         state = pollingState[name.ToUpper()];
-                        state.CurrentLevel = level;
+                        state.CurrentLevelId = level;
                     }
                     int rowFrom, rowTo, colFrom, colTo;
                     TileGrid.CaculateTileIDRange(originX, originY, resolution, tileCols, tileRows,
@@ -229,8 +229,8 @@ namespace TeltaFen
                                     }
                                     lock (state)
                                     {
-                                        state.CurrentTile += done;
-                                        state.LevelStates[i].CurrentTile += done;
+                                        state.CurrentTileCount += done;
+                                        state.LevelStates[i].CurrentTileCount += done;
                                         if (hit) state.HasUpdated = true;
                                     }
                                 }
@@ -290,8 +290,8 @@ namespace TeltaFen
                                 }
                                 lock (state)
                                 {
-                                    state.CurrentTile += done;
-                                    state.LevelStates[i].CurrentTile += done;
+                                    state.CurrentTileCount += done;
+                                    state.LevelStates[i].CurrentTileCount += done;
                                     if (hit) state.HasUpdated = true;
                                 }
                             }

@@ -370,7 +370,7 @@ namespace TeltaFen
             {
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "GarnebexTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
                 if (server == null)
                     throw new Exception();
                 TilePollingState p = server.GetPollingState(serviceConfig.Name);

@@ -123,7 +123,7 @@ namespace TeltaFen {
 				//文件缓存正确
 				if (cacheInfo != null) {
 					double xMin = 0, yMin = 0, xMax = 0, yMax = 0;
-					cacheInfo.TileCacheInfo.GetRestoreBox(ref xMin, ref xMax, ref yMin, ref yMax);
+					cacheInfo.TileCacheInfo.GetRestoreBox(out xMin, out xMax, out yMin, out yMax);
 					textBoxXMin.Text = xMin.ToString();
 					textBoxXMax.Text = xMax.ToString();
 					textBoxYMin.Text = yMin.ToString();

@@ -1,4 +1,3 @@
-using CivTileProc;
 using System;
 using System.Windows.Forms;
 

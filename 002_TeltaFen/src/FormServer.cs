@@ -232,7 +232,7 @@ namespace TeltaFen
             if (!ServiceToolEx.IsServiceExist(Properties.Resources.ServiceName))
             {
                 // The service executable is expected in the same folder as the running program.
-                var fn = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "TeltaFen.exe");
+                var fn = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "TeltaFen.exe");
                 ServiceToolEx.InstallService(fn, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName, Properties.Resources.ServiceDepend, Properties.Resources.ServiceDescription, ServiceStartMode.Automatic);
             }
             ServiceController controller = ServiceToolEx.StartService(Properties.Resources.ServiceName);
@@ -242,7 +242,7 @@ namespace TeltaFen
             {
                 if (ServiceToolEx.IsServiceExist(Properties.Resources.ServiceName))
                     ServiceToolEx.UninstallService(Properties.Resources.ServiceName);
-                var fn = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "TeltaFen.exe");
+                var fn = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "TeltaFen.exe");
                 ServiceToolEx.InstallService(fn, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName, Properties.Resources.ServiceDepend, Properties.Resources.ServiceDescription, ServiceStartMode.Automatic);
                 controller = ServiceToolEx.StartService(Properties.Resources.ServiceName);
                 if (controller == null) return;
@@ -336,7 +336,7 @@ namespace TeltaFen
                     // On older runtimes, starts another copy of this program with the /restart
                     // argument and then restarts this one, in place of the direct stop and start
                     // below.
-                    Process.Start(Process.GetCurrentProcess().MainModule.FileName, "/restart");
+                    Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location, "/restart");
                     Application.Restart();
                 }
                 else

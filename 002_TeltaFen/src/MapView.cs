@@ -152,7 +152,7 @@ namespace TeltaFen
         {
             double xmin = 0, xmax = 0, ymin = 0, ymax = 0;
             // The restore box comes back as four out-parameters in xmin, xmax, ymin, ymax order.
-            _ci.TileCacheInfo.GetRestoreBox(ref xmin, ref xmax, ref ymin, ref ymax);
+            _ci.TileCacheInfo.GetRestoreBox(out xmin, out xmax, out ymin, out ymax);
             _restore.XMin = xmin;
             _restore.XMax = xmax;
             _restore.YMin = ymin;
@@ -242,7 +242,7 @@ namespace TeltaFen
             int rmin = 0, rmax = 0, cmin = 0, cmax = 0;
             TileGrid.CaculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
                 _tileSize.Width, _tileSize.Height, rect.XMin, rect.XMax, rect.YMin, rect.YMax,
-                ref rmin, ref rmax, ref cmin, ref cmax);
+                out rmin, out rmax, out cmin, out cmax);
             UpdateCache(_lod.LevelID, rmin, rmax, cmin, cmax);
 
             Invalidate();
@@ -483,7 +483,7 @@ namespace TeltaFen
             int rmin = 0, rmax = 0, cmin = 0, cmax = 0;
             TileGrid.CaculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
                 _tileSize.Width, _tileSize.Height, rect.XMin, rect.XMax, rect.YMin, rect.YMax,
-                ref rmin, ref rmax, ref cmin, ref cmax);
+                out rmin, out rmax, out cmin, out cmax);
             
             double xmin = 0, xmax = 0, ymin = 0, ymax = 0;
             for (int r = rmin; r <= rmax; r++)
@@ -635,7 +635,7 @@ namespace TeltaFen
                 {
                     if (MessageBox.Show(this, "该瓦片复位范围异常，是否尝试修复？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        _ci.TileCacheInfo.GetRestoreBox(ref xmin, ref xmax, ref ymin, ref ymax);
+                        _ci.TileCacheInfo.GetRestoreBox(out xmin, out xmax, out ymin, out ymax);
                         // The box is read again and sent to the server in xmin, ymin, xmax, ymax
                         // order, and the local copy is updated.
                         _server.UpdateBound(_mapName, xmin, ymin, xmax, ymax);

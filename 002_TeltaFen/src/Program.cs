@@ -12,6 +12,7 @@ using System.Diagnostics;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
+using CSDK;
 
 namespace TeltaFen
 {
@@ -42,11 +43,15 @@ namespace TeltaFen
             // GetCommandLineArgs puts the executable path at index 0, so a length below 2 means no
             // switches were given.
             string[] cmdArgs = Environment.GetCommandLineArgs();
-            if (cmdArgs.Length < 2)
+            // Under Mono UserInteractive is always false; there a run hosted by mono-service (its
+            // own path and options come first on the command line) is the service.
+            bool monoService = cmdArgs[0].EndsWith("mono-service.exe");
+            bool interactive = Environment.UserInteractive || (Type.GetType("Mono.Runtime") != null && !monoService);
+            if (cmdArgs.Length < 2 || monoService)
             {
                 // A service started by the service control manager runs with UserInteractive
                 // false, which sends that case to RunService.
-                if (Environment.UserInteractive) RunConfig();
+                if (interactive) RunConfig();
                 else RunService();
             }
             else
@@ -75,7 +80,7 @@ namespace TeltaFen
                     else if (String.Compare("console", cmd, true) == 0 || String.Compare("c", cmd, true) == 0)
                     {
                         // The console switch is ignored when the process is not interactive.
-                        if (Environment.UserInteractive) RunConsole();
+                        if (interactive) RunConsole();
                     }
                 }
             }
@@ -93,7 +98,7 @@ namespace TeltaFen
                 ServiceToolEx.StopService(Properties.Resources.ServiceName);
                 ServiceToolEx.UninstallService(Properties.Resources.ServiceName);
             }
-            ServiceToolEx.InstallService(Process.GetCurrentProcess().MainModule.FileName, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName,
+            ServiceToolEx.InstallService(System.Reflection.Assembly.GetExecutingAssembly().Location, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName,
                 Properties.Resources.ServiceDepend, Properties.Resources.ServiceDescription, ServiceStartMode.Automatic);
             ServiceToolEx.StartService(Properties.Resources.ServiceName);
         }
@@ -120,7 +125,7 @@ namespace TeltaFen
             // The service is installed only when it is missing, and it is started whether or not
             // it was stopped above.
             if (!ServiceToolEx.IsServiceExist(Properties.Resources.ServiceName))
-                ServiceToolEx.InstallService(Process.GetCurrentProcess().MainModule.FileName, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName,
+                ServiceToolEx.InstallService(System.Reflection.Assembly.GetExecutingAssembly().Location, Properties.Resources.ServiceName, Properties.Resources.ServiceDisplayName,
                 Properties.Resources.ServiceDepend, Properties.Resources.ServiceDescription, ServiceStartMode.Automatic);
             ServiceToolEx.StartService(Properties.Resources.ServiceName);
 

@@ -314,24 +314,26 @@ namespace TeltaFen
                     context.Request.UserHostName);
 
                 string tilematrix = "";
+                int multiple = Math.Max(tileServiceConfig.HighResolution, 1);
                 int minCol, maxCol, minRow, maxRow;
                 foreach(LODInfo lodInfo in cacheInfo.TileCacheInfo.LODInfos)
                 {
-                    // For each level, computes the column and row range of tiles that cover the
-                    // extent at that level's resolution; e.g. columns 3 to 10 give a span of 8.
+                    // For each level, computes the column and row range of the advertised tiles
+                    // (small tiles, high resolution) that cover the extent; e.g. columns 3 to 10
+                    // give a span of 8.
                     TileGrid.CaculateTileIDRange(cacheInfo.TileCacheInfo.TileOrigin.X, cacheInfo.TileCacheInfo.TileOrigin.Y,
-                        lodInfo.Resolution, cacheInfo.TileCacheInfo.TileCols, cacheInfo.TileCacheInfo.TileRows,
+                        lodInfo.Resolution / multiple, cacheInfo.TileCacheInfo.TileCols / (useSmallTile ? 2 : 1), cacheInfo.TileCacheInfo.TileRows / (useSmallTile ? 2 : 1),
                         initialExtentXMin, initialExtentXMax, initialExtentYMin, initialExtentYMax,
-                        out minCol, out  maxCol, out  minRow, out  maxRow);
+                        out minRow, out  maxRow, out  minCol, out  maxCol);
                     // The small-tile branch differs only in passing half the tile width and
                     // height, matching the halving in the JSON metadata.
                     if (useSmallTile)
                     {
-                        // Template arguments in order are: level id, the resolution divided by the
-                        // fixed constant, origin x and y, tile width and height, then the row span
-                        // and column span.
+                        // Template arguments in order are: level id, the advertised resolution
+                        // divided by the fixed constant, origin x and y, tile width and height, then
+                        // the row span and column span.
                         tilematrix += string.Format(Properties.Resources.wmtsTileMatrix, lodInfo.LevelID,
-                        lodInfo.Resolution / 0.0002645833333333333,
+                        lodInfo.Resolution / multiple / 0.0002645833333333333,
                             cacheInfo.TileCacheInfo.TileOrigin.X, cacheInfo.TileCacheInfo.TileOrigin.Y,
                             cacheInfo.TileCacheInfo.TileCols / 2, cacheInfo.TileCacheInfo.TileRows / 2,
                             maxRow - minRow + 1, maxCol - minCol + 1);
@@ -339,7 +341,7 @@ namespace TeltaFen
                     else
                     {
                         tilematrix += string.Format(Properties.Resources.wmtsTileMatrix, lodInfo.LevelID,
-                            lodInfo.Resolution / 0.0002645833333333333,
+                            lodInfo.Resolution / multiple / 0.0002645833333333333,
                             cacheInfo.TileCacheInfo.TileOrigin.X, cacheInfo.TileCacheInfo.TileOrigin.Y,
                             cacheInfo.TileCacheInfo.TileCols, cacheInfo.TileCacheInfo.TileRows,
                             maxRow - minRow + 1, maxCol - minCol + 1);
@@ -612,9 +614,11 @@ namespace TeltaFen
                 }
 
                 // Abort resets the connection without sending a status, while Close finishes the
-                // response normally. The log line shows the raw, undecoded URL.
+                // response normally. The log line shows the raw, undecoded URL. Mono's Abort sends
+                // the headers before it closes, so the status set first tells the client.
                 if (!handled)
                 {
+                    context.Response.StatusCode = 400;
                     context.Response.Abort();
                     MapServerDispatcher.WriteAbort(string.Format("({0:D4}) 未能解析：{1}。", result.AsyncState, context.Request.RawUrl));
                 }
@@ -630,6 +634,7 @@ namespace TeltaFen
                 // Any failure in parsing or in a handler ends here. If a handler had already
                 // written part of a body, the client receives a truncated, aborted response.
                 MapServerDispatcher.WriteError(string.Format("({0:D4}) {1}", result.AsyncState, ex.Message), ex.StackTrace);
+                try { context.Response.StatusCode = 500; } catch { }
                 context.Response.Abort();
             }
 

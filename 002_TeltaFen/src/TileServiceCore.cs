@@ -34,7 +34,7 @@ namespace TeltaFen
         {
             try
             {
-                string ownPath = Process.GetCurrentProcess().MainModule.FileName;
+                string ownPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string extPath = Path.ChangeExtension(ownPath, "config");
                 if (!File.Exists(extPath))
                     return;
@@ -70,7 +70,7 @@ namespace TeltaFen
 
                     tileConfig.Save( extPath );
 
-                    ProcessStartInfo psi = new ProcessStartInfo( Process.GetCurrentProcess().MainModule.FileName);
+                    ProcessStartInfo psi = new ProcessStartInfo( System.Reflection.Assembly.GetExecutingAssembly().Location);
                     psi.UseShellExecute = false;
                     psi.Arguments = "/restart";
                     Process.Start(psi);
@@ -87,7 +87,7 @@ namespace TeltaFen
             {
                 remoting = new TileRemoting(0);
                 TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher dispatcher = TileRemoting.GetServer("localhost", "GarnebexTile");
+                MapServerDispatcher dispatcher = TileRemoting.GetServer("localhost", "CivTile");
 
                 TileManager.Initialize();
 
