@@ -35,9 +35,8 @@ namespace TeltaFen
 
         public static void SetVistaTheme(Control control)
         {
-            IntPtr hwnd = control.Handle;
-
-            SetWindowTheme(hwnd, "Explorer", null);
+            // Set once the native window exists (creating it before its form breaks Mono's list)
+            control.HandleCreated += (s, e) => SetWindowTheme(control.Handle, "Explorer", null);
         }
 
         public static void SetDoubleBuffered(Control control)

@@ -47,8 +47,8 @@ namespace TeltaFen
         public FormServer()
         {
             InitializeComponent();
-            // Both calls must run before the list is filled; reading Handle in SetVistaTheme
-            // creates the native window if it does not exist yet.
+            // Both calls must run before the list is filled; SetVistaTheme themes the list once
+            // its native window is created.
             SetDoubleBuffered(listViewState);
             SetVistaTheme(listViewState);
             timerStatus.Enabled = true;
@@ -60,8 +60,9 @@ namespace TeltaFen
         public extern static Int32 SetWindowTheme(IntPtr hWnd, String subAppName, String subIdList);
         public static void SetVistaTheme(Control control)
         {
-            IntPtr ptr = control.Handle;
-            SetWindowTheme(ptr, "Explorer", null);
+            // The theme is set once the native window exists; creating it here, before its form,
+            // leaves Mono's list without its header and hidden after it is shown.
+            control.HandleCreated += (s, e) => SetWindowTheme(control.Handle, "Explorer", null);
         }
         #endregion
 
