@@ -106,6 +106,8 @@ namespace TeltaFen
             // owned here and disposed in the finally block.
             Stream tile = TileManager.GetTile(name, level, row, col);
 
+            // The type goes out with the headers, which the first write of the body sends.
+            context.Response.ContentType = "image/png";
             try
             {
                 if (tile == null)
@@ -149,7 +151,6 @@ namespace TeltaFen
 
             // Closing the output stream completes the body; RequestHandler still calls
             // Response.Close afterwards.
-            context.Response.ContentType = "image/png";
             context.Response.OutputStream.Close();
             return true;
         }
