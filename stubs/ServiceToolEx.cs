@@ -61,10 +61,9 @@ namespace CSDK
             for (int i = 0; i < 300; i++)
             {
                 Thread.Sleep(100);
-                Process process = GetRunningProcess(name);
-                // 启动失败的服务在 OnStart 抛出异常后退出
-                if (process != null && i >= 10)
-                    return process.WaitForExit(1000) ? null : new ServiceController();
+                // a service whose OnStart throws ends within a moment of starting
+                if (i >= 20 && GetRunningProcess(name) != null)
+                    return new ServiceController();
             }
             return null;
         }
@@ -78,7 +77,10 @@ namespace CSDK
             if (process != null)
             {
                 Process.Start("kill", "-TERM " + process.Id).WaitForExit();
-                if (!process.WaitForExit(60000))
+                // not a child of this process: its end shows in /proc
+                for (int i = 0; i < 600 && Directory.Exists("/proc/" + process.Id); i++)
+                    Thread.Sleep(100);
+                if (Directory.Exists("/proc/" + process.Id))
                     process.Kill();
             }
             File.Delete(LockFile(name));
@@ -88,8 +90,8 @@ namespace CSDK
         {
             try
             {
-                Process process = Process.GetProcessById(int.Parse(File.ReadAllText(LockFile(name)).Trim()));
-                return process.HasExited ? null : process;
+                int id = int.Parse(File.ReadAllText(LockFile(name)).Trim());
+                return Directory.Exists("/proc/" + id) ? Process.GetProcessById(id) : null;
             }
             catch
             {

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace TeltaFen.Tests
@@ -20,6 +21,7 @@ namespace TeltaFen.Tests
         public readonly Process Process;
         public readonly byte[] PublishedTile;
         public readonly int[] PublishedAddress;
+        public readonly StringBuilder Output = new StringBuilder();
 
         public ConsoleServiceFixture()
         {
@@ -56,8 +58,8 @@ namespace TeltaFen.Tests
             File.WriteAllBytes(file, PublishedTile);
             File.WriteAllBytes(Harness.TileFile(published.TilePath, 0, PublishedAddress[1], PublishedAddress[2] + 1), new byte[0]);
 
-            Process = Harness.Start(Dir, "/console");
-            Assert.True(Harness.WaitUntil(() => Harness.Server() != null, 60), "the console's dispatcher did not come up: " + Harness.Output);
+            Process = Harness.Start(Dir, "/console", Output);
+            Assert.True(Harness.WaitUntil(() => Harness.Server() != null, 60), "the console's dispatcher did not come up: " + Output);
             Assert.True(Harness.WaitUntil(CachesFilled, 180), "the caches did not fill");
         }
 

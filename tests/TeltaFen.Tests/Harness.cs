@@ -57,7 +57,7 @@ namespace TeltaFen.Tests
             return sc;
         }
 
-        public static Process Start(string dir, string args)
+        public static Process Start(string dir, string args, StringBuilder output = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo("mono", "TeltaFen.exe " + args);
             psi.WorkingDirectory = dir;
@@ -66,12 +66,10 @@ namespace TeltaFen.Tests
             psi.RedirectStandardOutput = true;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             Process p = Process.Start(psi);
-            p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Output) Output.AppendLine(e.Data); };
+            p.OutputDataReceived += (s, e) => { if (e.Data != null && output != null) lock (output) output.AppendLine(e.Data); };
             p.BeginOutputReadLine();
             return p;
         }
-
-        public static readonly StringBuilder Output = new StringBuilder();
 
         public static bool WaitUntil(Func<bool> condition, int seconds)
         {
