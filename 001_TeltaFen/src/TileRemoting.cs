@@ -60,6 +60,8 @@ namespace TeltaFen
             if (clientChannel != null) return;
             clientChannel = CreateChannel(string.Format("{0}Client_{1}_{2:N}", DefaultPortName, Process.GetCurrentProcess().Id, Guid.NewGuid()));
             ChannelServices.RegisterChannel(clientChannel, false);
+            // the channel's socket is removed when the process ends
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => UninitializeClient();
         }
 
         public static bool IsClientInitialized()
