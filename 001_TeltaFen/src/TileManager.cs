@@ -15,7 +15,7 @@ namespace TeltaFen
         private static Dictionary<string, CacheInfo> cacheInfos = new Dictionary<string, CacheInfo>();
 
         /// <summary>
-        /// 打开每个启用的服务的缓存，新缓存使用默认瓦片方案
+        /// 打开每个启用的服务的缓存，新缓存使用默认瓦片方案；有缓存打不开时启动失败
         /// </summary>
         public static void Initialize()
         {
@@ -34,7 +34,7 @@ namespace TeltaFen
                         }
                         catch (Exception e)
                         {
-                            MapServerDispatcher.WriteError(string.Format("瓦片“{0}”的缓存无法打开：{1}", sc.Name, e.Message), e.StackTrace);
+                            throw new Exception(string.Format("瓦片“{0}”的缓存无法打开：{1}", sc.Name, e.Message), e);
                         }
                     }
                 }

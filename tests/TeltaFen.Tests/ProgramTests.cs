@@ -59,6 +59,21 @@ namespace TeltaFen.Tests
             }
             lock (output)
                 Assert.Equal(2, Regex.Matches(output.ToString(), "请键入 exit 退出").Count);
+
+            // a publish-only service whose cache file is missing fails the start: the console ends by itself
+            Write(dir, c =>
+            {
+                c.TileServiceConfigs.Add(Harness.Service(dir, "city", false, 1));
+                TileServiceConfig gone = Harness.Service(dir, "gone", true);
+                gone.PublishOnly = true;
+                c.TileServiceConfigs.Add(gone);
+            });
+            StringBuilder failed = new StringBuilder();
+            console = Harness.Start(dir, "/console", failed);
+            Assert.True(console.WaitForExit(30000));
+            Assert.Empty(Workers(dir));
+            lock (failed)
+                Assert.Contains("启动失败：瓦片“gone”的缓存无法打开", failed.ToString());
         }
 
         [Fact]
