@@ -81,9 +81,9 @@ namespace TeltaFen
                         {
                             TileHelper.AppendLoginInfo(dataSources[i].Trim(), userNames[i].Trim(), passwords[i].Trim());
                         }
-                        catch
+                        catch (Exception e)
                         {
-                            
+                            dispatcher.ReportError(string.Format("进程 [{0}] 无法登录数据源“{1}”, 错误: ", session.ID, dataSources[i].Trim()) + e.Message, e.StackTrace);
                         }
                     }
                     TilePainter painter = new TilePainter();
@@ -450,6 +450,8 @@ namespace TeltaFen
                                             tileImage.UnlockBits(tileData);
                                             if (compressLevel > 0)
                                             {
+                                                // 空白瓦片在压缩后统一写入（无图像）
+                                                tempFileNames[r - rowFrom, c - colFrom] = "";
                                                 continue;
                                             }
                                             using (SQLiteCommand insert = conn.CreateCommand())
@@ -518,7 +520,10 @@ namespace TeltaFen
                                         try
                                         {
                                             string tempFileName = tempFileNames[r - rowFrom, c - colFrom];
-                                            if (String.IsNullOrEmpty(tempFileName))
+                                            // 未过期而跳过或绘制失败的瓦片保持原样
+                                            if (tempFileName == null)
+                                                continue;
+                                            if (tempFileName.Length == 0)
                                             {
                                                 using (SQLiteCommand insert = conn.CreateCommand())
                                                 {

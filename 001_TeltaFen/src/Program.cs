@@ -54,11 +54,14 @@ namespace TeltaFen
           return;
         }
         sem.Release();
+        sem = null;
         mapServer.Run();
       }
-      catch
+      catch (Exception ex)
       {
-        sem.Release();
+        if (sem != null)
+          sem.Release();
+        Console.WriteLine(ex.Message);
       }
     }
   }

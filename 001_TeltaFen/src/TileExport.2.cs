@@ -24,14 +24,15 @@ namespace TeltaFen
               throw new Exception("已在进行中");
             continue;
           }
+          // 已有空闲位置时继续检查其后是否有同名导出在进行中
+          if (sessionId >= 0)
+            continue;
 
           state = new TileExportState();
           state.Name = entry.Name;
           state.FileName = entry.FileName;
           state.MaxLevel = entry.MaxLevel;
           sessionId = listStates.IndexOf(item);
-          listStates[sessionId] = state;
-          break;
         }
 
         if (sessionId < 0)
@@ -43,6 +44,8 @@ namespace TeltaFen
           listStates.Add(state);
           sessionId = listStates.IndexOf(state);
         }
+        else
+          listStates[sessionId] = state;
       }
 
       return sessionId;
@@ -288,6 +291,7 @@ namespace TeltaFen
                 string finalPath = Path.Combine(pz, string.Format(@"C{0:x8}.PNG", col));
                 if (!File.Exists(finalPath))
                   continue;
+                com.Parameters.Clear();
                 com.Parameters.AddWithValue("@level", i);
                 com.Parameters.AddWithValue("@row", row);
                 com.Parameters.AddWithValue("@col", col);

@@ -22,6 +22,8 @@ namespace TeltaFen
             TileConfig cfg = MapServerDispatcher.Instance.GetConfig();
             lock (cfg)
             {             
+                // 停止后再次启动时重新建立各服务的状态
+                lock (pollingState) pollingState.Clear();
                 foreach (TileServiceConfig scf in cfg.TileServiceConfigs)
                 {
                     if (scf.Disabled) continue;
@@ -167,6 +169,8 @@ namespace TeltaFen
                     lock (pollingState)
                     {
                         state = pollingState[name.ToUpper()];
+                        // 未能得到范围的服务没有级别状态，不做缓存
+                        if (i >= state.LevelStates.Count) continue;
                         state.CurrentLevelId = level;
                     }
                     int rowFrom, rowTo, colFrom, colTo;

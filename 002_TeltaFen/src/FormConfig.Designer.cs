@@ -11,6 +11,8 @@ namespace TeltaFen
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing && strikeoutFont != null)
+                strikeoutFont.Dispose();
         }
 
         private void InitializeComponent()
@@ -204,8 +206,8 @@ namespace TeltaFen
             this.labelSize.Location = new System.Drawing.Point(9, 235);
             this.labelSize.Name = "labelSize";
             this.labelSize.Size = new System.Drawing.Size(83, 17);
-            this.labelSize.TabIndex = 4;
-            this.labelSize.Text = "瓦片尺寸(&P)：";
+            this.labelSize.TabIndex = 9;
+            this.labelSize.Text = "瓦片尺寸(&Z)：";
             // 
             // comboBoxSize
             // 
@@ -218,7 +220,7 @@ namespace TeltaFen
             this.comboBoxSize.Location = new System.Drawing.Point(98, 232);
             this.comboBoxSize.Name = "comboBoxSize";
             this.comboBoxSize.Size = new System.Drawing.Size(180, 25);
-            this.comboBoxSize.TabIndex = 9;
+            this.comboBoxSize.TabIndex = 10;
             // 
             // checkBoxCompress
             // 
@@ -227,7 +229,7 @@ namespace TeltaFen
             this.checkBoxCompress.Location = new System.Drawing.Point(295, 234);
             this.checkBoxCompress.Name = "checkBoxCompress";
             this.checkBoxCompress.Size = new System.Drawing.Size(135, 21);
-            this.checkBoxCompress.TabIndex = 10;
+            this.checkBoxCompress.TabIndex = 11;
             this.checkBoxCompress.Text = "对瓦片进行无损压缩";
             this.checkBoxCompress.UseVisualStyleBackColor = true;
             // 

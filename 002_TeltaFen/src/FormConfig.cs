@@ -9,6 +9,7 @@ namespace TeltaFen
     public partial class FormConfig : Form
     {
         private TileConfig tileConfig;
+        private Font strikeoutFont;
 
         [DllImport("uxtheme.dll", CharSet = CharSet.Auto)]
         public extern static int SetWindowTheme(IntPtr hWnd, string subAppName, string subIdList);
@@ -82,7 +83,7 @@ namespace TeltaFen
                 {
                     item.Group = listViewTiles.Groups["Disabled"];
                     item.ForeColor = Color.FromKnownColor(KnownColor.GrayText);
-                    item.Font = new Font(this.Font, FontStyle.Strikeout);
+                    item.Font = strikeoutFont ?? (strikeoutFont = new Font(this.Font, FontStyle.Strikeout));
                     showGroups = true;
                 }
                 else
@@ -131,7 +132,16 @@ namespace TeltaFen
 
         private void iSave_Click(object sender, EventArgs e)
         {
-            SaveConfig();
+            try
+            {
+                SaveConfig();
+            }
+            catch (Exception ex)
+            {
+                // 端口或服务数量不是整数
+                MessageBox.Show(this, ex.Message);
+                return;
+            }
 
             DialogResult = DialogResult.OK;
         }

@@ -107,6 +107,8 @@ namespace TeltaFen
             serviceConfig.UserName = textBoxUserName.Text;
             serviceConfig.Password = textBoxPassword.Text;
             serviceConfig.Disabled = checkBoxDisabled.Checked;
+            serviceConfig.PublishForMobile = checkBoxMobileUpload.Checked;
+            serviceConfig.PublishForMobileUrl = textBoxMobileService.Text;
 
             serviceConfig.Huanyuan = checkBoxHuanyuan.Checked;
             serviceConfig.FixedAnnotationSize = checkBoxFixedAnnotationSize.Checked;
@@ -139,7 +141,7 @@ namespace TeltaFen
                     serviceConfig.CycleDays = 1;
                     break;
                 default:
-                    serviceConfig.CycleDays = 365;
+                    // 非预设的周期（显示为“每 N 天”）保持不变
                     break;
             }
             switch (comboBoxSpeed.SelectedIndex) {
@@ -435,18 +437,22 @@ namespace TeltaFen
 
         private void iMobileSave_Click( object sender, EventArgs e )
         {
-            SaveFileDialog dialog = new SaveFileDialog();
-            dialog.Filter = "手持瓦片数据(*.zip)|*.zip";
-            dialog.InitialDirectory = textBoxTile.Text;
-            dialog.FileName = "MobileTiles.zip";
-            if ( dialog.ShowDialog() != DialogResult.OK) return;
-            FormMobileSaving savingForm = new FormMobileSaving( serviceConfig.Name, dialog.FileName, trackBarLevel.Value );
-            if (savingForm.ShowDialog() != DialogResult.OK)
+            using (SaveFileDialog dialog = new SaveFileDialog())
             {
+                dialog.Filter = "手持瓦片数据(*.zip)|*.zip";
+                dialog.InitialDirectory = textBoxTile.Text;
+                dialog.FileName = "MobileTiles.zip";
+                if ( dialog.ShowDialog() != DialogResult.OK) return;
+                using (FormMobileSaving savingForm = new FormMobileSaving( serviceConfig.Name, dialog.FileName, trackBarLevel.Value ))
+                {
+                    if (savingForm.ShowDialog() != DialogResult.OK)
+                    {
 
-                MessageBox.Show(savingForm.exception.Message + "\r\n" + savingForm.exception.StackTrace);
+                        MessageBox.Show(savingForm.exception.Message + "\r\n" + savingForm.exception.StackTrace);
+                    }
+                    else ExploreFile(dialog.FileName);
+                }
             }
-            else ExploreFile(dialog.FileName);
         }
 
         private static void ExploreFile(string filePath)

@@ -68,8 +68,12 @@ namespace TeltaFen
             catch (Exception ex)
             {
                 exception = ex;
-                this.DialogResult = DialogResult.Abort;
-                this.Close();
+                // Runs on a pool thread, so the dialog is closed on its own thread.
+                this.BeginInvoke((MethodInvoker)delegate
+                {
+                    this.DialogResult = DialogResult.Abort;
+                    this.Close();
+                });
                 return;
             }
         }

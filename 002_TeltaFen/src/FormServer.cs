@@ -248,15 +248,23 @@ namespace TeltaFen
                 controller = ServiceToolEx.StartService(Properties.Resources.ServiceName);
                 if (controller == null) return;
             }
+            controller.Dispose();
             if (!TileRemoting.IsClientInitialized())
                 TileRemoting.InitializeClient("localhost");
             // Blocks the UI thread, retrying every 10 ms until the remoting object answers, then
-            // asks it to start tile processing right away.
+            // asks it to start tile processing right away; after a minute without an answer it
+            // reports that the service did not start.
+            Stopwatch sw = Stopwatch.StartNew();
             while (true)
             {
                 MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
                 if (server == null)
                 {
+                    if (sw.ElapsedMilliseconds > 60000)
+                    {
+                        MessageBox.Show(this, "服务未启动。");
+                        return;
+                    }
                     Thread.Sleep(10);
                     continue;
                 }
@@ -269,7 +277,7 @@ namespace TeltaFen
         #region 停止服务
         private void iStop_Click(object sender, EventArgs e)
         {
-            if (!TileRemoting.IsClientInitialized())
+            if (TileRemoting.IsClientInitialized())
                 TileRemoting.UninitializeClient();
 
             if (_isRunning)
@@ -343,10 +351,12 @@ namespace TeltaFen
                 else
                 {
                     ServiceToolEx.StopService(Properties.Resources.ServiceName);
-                    ServiceToolEx.StartService(Properties.Resources.ServiceName);
+                    ServiceController controller = ServiceToolEx.StartService(Properties.Resources.ServiceName);
 
-                    // Waits in the same way as iStart_Click, then restarts tile processing.
-                    while (true)
+                    // Waits in the same way as iStart_Click, then restarts tile processing; a
+                    // service that did not start again is not waited for.
+                    Stopwatch sw = Stopwatch.StartNew();
+                    while (controller != null && sw.ElapsedMilliseconds <= 60000)
                     {
                         MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
                         if (server == null)
@@ -357,6 +367,14 @@ namespace TeltaFen
                         server.StartTileProcNow();
                         break;
                     }
+                    if (controller != null)
+                    {
+                        controller.Dispose();
+                        // The next tick looks the service up again and shows it ready; without
+                        // it, the failing ping shows the stopped layout.
+                        _isRunning = false;
+                    }
+                    _isStoping = false;
                 }
             }
         }
@@ -421,8 +439,9 @@ namespace TeltaFen
 
                 MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
                 if (server == null) throw new Exception("服务未启动。");
-                if (_formTrace != null)
-                    _formTrace.Dispose();
+                // A preview already open is closed; its close handler clears the field.
+                if (_formPreview != null)
+                    _formPreview.Close();
 
                 // The row's image key holds the layer name, as set in UpdateList.
                 _formPreview = new FormPreview(server, listViewState.FocusedItem.ImageKey);

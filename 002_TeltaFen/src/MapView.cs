@@ -178,6 +178,7 @@ namespace TeltaFen
                 _lods.Add(l);
             }
             _lods.Sort(_compareLod);
+            if (_markFont != null) _markFont.Dispose();
             _markFont = new Font(Font.FontFamily, (Font.Size * 3) / _highResolution, FontStyle.Bold);
             // This runs after _lods is sorted, because the check uses the last, coarsest level.
             TryRepairRestoreBox();
@@ -228,6 +229,8 @@ namespace TeltaFen
         /// </summary>
         private void SetDispParam(PointN center, LODInfo lod)
         {
+            // The cache is keyed by column and row only, so another level starts it afresh.
+            if (lod != _lod) ClearCache();
             _center = center;
             _lod = lod;
             Size size = ClientSize;
@@ -329,14 +332,17 @@ namespace TeltaFen
                 }
                 using (MemoryStream ms = new MemoryStream(bytes))
                 {
-                    Bitmap bmp = new Bitmap(ms);
+                    // A copy, so the bitmap does not depend on the stream disposed below.
+                    Bitmap bmp;
+                    using (Bitmap decoded = new Bitmap(ms)) bmp = new Bitmap(decoded);
                     bool addFail = false;
                     lock (_cache)
                     {
-                        // The key is checked again under the lock because the tile may have been
-                        // evicted during the download. In that case the new bitmap is disposed
-                        // instead of stored.
-                        if (!_cache.ContainsKey(location)) addFail = true;
+                        // The key, map and level are checked again under the lock because the
+                        // tile may have been evicted, or the view moved to another map or level,
+                        // during the download. In that case the new bitmap is disposed instead
+                        // of stored.
+                        if (!_cache.ContainsKey(location) || mapName != _mapName || level != _lod.LevelID) addFail = true;
                         else _cache[location] = (CacheItem)bmp;
                     }
                     if (addFail) bmp.Dispose();
@@ -349,7 +355,7 @@ namespace TeltaFen
                     // An error replaces the placeholder with a CacheItem carrying the exception.
                     // The tile is then not requested again until it is evicted, and OnPaint shows
                     // its message.
-                    if (_cache.ContainsKey(location)) _cache[location] = (CacheItem)ex;
+                    if (_cache.ContainsKey(location) && mapName == _mapName && level == _lod.LevelID) _cache[location] = (CacheItem)ex;
                 }
             }
             // Invalidate has to run on the UI thread, so it is marshalled there with Invoke.
@@ -397,11 +403,14 @@ namespace TeltaFen
 
         private void ClearCache()
         {
-            foreach (CacheItem item in _cache.Values)
+            lock (_cache)
             {
-                if (item != null) item.Dispose();
+                foreach (CacheItem item in _cache.Values)
+                {
+                    if (item != null) item.Dispose();
+                }
+                _cache.Clear();
             }
-            _cache.Clear();
         }
 
         /// <summary>
@@ -515,31 +524,35 @@ namespace TeltaFen
                     }
                     else if (item.Exception != null)
                     {
-                        StringFormat sf = new StringFormat();
-                        sf.Alignment = StringAlignment.Center;
-                        sf.LineAlignment = StringAlignment.Near;
-                        Rectangle rect2 = rect1;
-                        // Error text goes in the lower half of the tile and the grid label in the
-                        // second quarter from the top, so the two do not overlap.
-                        int h2 = rect2.Height / 4;
-                        rect2.Y = rect2.Y + h2 * 2;
-                        rect2.Height = h2 * 2;
-                        e.Graphics.DrawString(item.Exception.Message, Font, Brushes.Red, rect2, sf);
+                        using (StringFormat sf = new StringFormat())
+                        {
+                            sf.Alignment = StringAlignment.Center;
+                            sf.LineAlignment = StringAlignment.Near;
+                            Rectangle rect2 = rect1;
+                            // Error text goes in the lower half of the tile and the grid label in the
+                            // second quarter from the top, so the two do not overlap.
+                            int h2 = rect2.Height / 4;
+                            rect2.Y = rect2.Y + h2 * 2;
+                            rect2.Height = h2 * 2;
+                            e.Graphics.DrawString(item.Exception.Message, Font, Brushes.Red, rect2, sf);
+                        }
                     }
 
                     //绘制注记
                     if (_showGird)
                     {
-                        StringFormat sf = new StringFormat();
-                        sf.Alignment = StringAlignment.Center;
-                        sf.LineAlignment = StringAlignment.Far;
-                        Rectangle rect2 = rect1;
-                        int h2 = rect2.Height / 4;
-                        rect2.Y = rect2.Y + h2;
-                        rect2.Height = h2;
-                        e.Graphics.DrawString(String.Format("L{0} R{1} C{2}", _lod.LevelID, r, c), _markFont, Brushes.DarkGray, rect2, sf);
-                        if (_darkBkgrnd) e.Graphics.DrawRectangle(Pens.LightGreen, rect1);
-                        else e.Graphics.DrawRectangle(Pens.DarkGreen, rect1);
+                        using (StringFormat sf = new StringFormat())
+                        {
+                            sf.Alignment = StringAlignment.Center;
+                            sf.LineAlignment = StringAlignment.Far;
+                            Rectangle rect2 = rect1;
+                            int h2 = rect2.Height / 4;
+                            rect2.Y = rect2.Y + h2;
+                            rect2.Height = h2;
+                            e.Graphics.DrawString(String.Format("L{0} R{1} C{2}", _lod.LevelID, r, c), _markFont, Brushes.DarkGray, rect2, sf);
+                            if (_darkBkgrnd) e.Graphics.DrawRectangle(Pens.LightGreen, rect1);
+                            else e.Graphics.DrawRectangle(Pens.DarkGreen, rect1);
+                        }
                     }
                 }
             }
@@ -549,10 +562,12 @@ namespace TeltaFen
             // ten times the client's width and height. The comparison uses integer division.
             if (restoreRect.IntersectsWith(ClientRectangle) && restoreRect.Width / ClientRectangle.Width < 10 && restoreRect.Height / ClientRectangle.Height < 10)
             {
-                Pen p = new Pen(Color.Red);
-                p.DashStyle = DashStyle.Dash;
-                p.DashPattern = new float[] { 1f, 4f };
-                e.Graphics.DrawRectangle(p, restoreRect);
+                using (Pen p = new Pen(Color.Red))
+                {
+                    p.DashStyle = DashStyle.Dash;
+                    p.DashPattern = new float[] { 1f, 4f };
+                    e.Graphics.DrawRectangle(p, restoreRect);
+                }
             }
         }
 

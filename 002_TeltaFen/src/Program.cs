@@ -217,7 +217,8 @@ namespace TeltaFen
                 bool exit = false;
                 // Input is lowercased, so EXIT also ends the loop. Any other input reprints the
                 // prompt.
-                string cmd = Console.ReadLine().ToLower();
+                // The end of the input also ends the loop.
+                string cmd = (Console.ReadLine() ?? "exit").ToLower();
                 switch (cmd)
                 {
                     case "exit":

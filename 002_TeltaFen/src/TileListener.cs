@@ -425,7 +425,8 @@ namespace TeltaFen
             try
             {
                 // EndGetContext throws when the listener was stopped or the accept failed. That
-                // path logs the error and returns before the re-arm at the end of this method.
+                // path logs the error, queues a replacement accept while still listening, and
+                // returns.
                 context = listener.EndGetContext(result);
             }
             catch (Exception ex)
@@ -436,6 +437,11 @@ namespace TeltaFen
                 {
                     context.Response.Close();
                 }
+                HttpListener current = listener;
+                if (current != null && current.IsListening)
+                    current.BeginGetContext(
+                        RequestHandler,
+                        Interlocked.Increment(ref requestHandlerID));
                 return;
             }
 
@@ -641,9 +647,10 @@ namespace TeltaFen
 
             // Re-arms exactly one accept per callback that got this far, which keeps
             // maxRequestHandlers pending. It is skipped once Stop has stopped the listener or set
-            // it to null.
-            if (listener != null && listener.IsListening)
-                listener.BeginGetContext(
+            // it to null; the field is read once, as Stop may null it at any moment.
+            HttpListener listening = listener;
+            if (listening != null && listening.IsListening)
+                listening.BeginGetContext(
                     RequestHandler,
                     Interlocked.Increment(ref requestHandlerID));
         }

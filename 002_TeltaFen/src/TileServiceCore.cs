@@ -83,6 +83,8 @@ namespace TeltaFen
 
         public void Start()
         {
+            if (timerCheck != null)
+                timerCheck.Change(10000, 10000);
             try
             {
                 remoting = new TileRemoting(0);
@@ -115,6 +117,10 @@ namespace TeltaFen
         public void Stop()
         {
             TileProcess.Unintialize();
+
+            // 停止期间不再检查配置，再次启动时恢复
+            if (timerCheck != null)
+                timerCheck.Change(Timeout.Infinite, Timeout.Infinite);
 
             TilePolling.Stop();
 

@@ -140,6 +140,61 @@ namespace TeltaFen.Tests
         }
 
         [Fact]
+        public void PollingPassesAServiceWhoseBoundCannotBeStoredAndStartsAgainAfterStop()
+        {
+            // a folder cache removed after the start: its bound cannot be stored
+            TileServiceConfig gone = Harness.Service(dir, "gone", false);
+            config.TileServiceConfigs.Insert(0, gone);
+            foreach (TileServiceConfig sc in config.TileServiceConfigs)
+                sc.TileLevel = 1;
+            TileManager.Initialize();
+            Directory.Delete(gone.TilePath, true);
+            MapSession session = MapServerDispatcher.Instance.AllocSession();
+            session.ProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
+            MapServer worker = new MapServer(session);
+            Assert.True(worker.Initialize(MapServerDispatcher.Instance));
+            Thread run = new Thread(worker.Run);
+            run.Start();
+            Func<bool> done = () =>
+            {
+                TilePollingState state = TilePolling.GetState("file");
+                return state.TotalTileCount > 0 && state.CurrentTileCount == state.TotalTileCount;
+            };
+            try
+            {
+                TilePolling.Start();
+                Assert.True(Harness.WaitUntil(done, 30));
+                TilePolling.Stop();
+                TilePolling.Abort();
+                TilePolling.Start();
+                Assert.True(Harness.WaitUntil(done, 30));
+            }
+            finally
+            {
+                TilePolling.Stop();
+                session.Exit.Set();
+                run.Join(20000);
+            }
+        }
+
+        [Fact]
+        public void ExportSessionIsRefusedWhileOneOfTheSameNameRuns()
+        {
+            string name = "export" + Guid.NewGuid().ToString("N");
+            int finished = TileExport.AllocSession(new TileExportEntry { Name = "other" });
+            int running = TileExport.AllocSession(new TileExportEntry { Name = name });
+            TileExport.GetState(finished).Done = true;
+            try
+            {
+                Assert.Throws<Exception>(() => TileExport.AllocSession(new TileExportEntry { Name = name }));
+            }
+            finally
+            {
+                TileExport.GetState(running).Done = true;
+            }
+        }
+
+        [Fact]
         public void BlockedLockGivesAtMostMaxCountSlots()
         {
             BlockedLock blocked = new BlockedLock();
@@ -190,6 +245,11 @@ namespace TeltaFen.Tests
                         cache(DateTime.Now.AddDays(-1));
                         command.CommandText = "SELECT TIME FROM TILE WHERE ROW = 1 AND COL = 0";
                         Assert.True(Convert.ToInt64(command.ExecuteScalar()) > DateTime.Now.AddMinutes(-1).Ticks);
+
+                        // with compression on, tiles that are still fresh keep their images
+                        session.CacheTiles("file", 0, 4900, 10000, 14900, 64, 64, 96, false, false, true, file, true, DateTime.Now.AddDays(-1), 1, 32, 32, 0, 0, 0, 1, 1);
+                        command.CommandText = "SELECT COUNT(*) FROM TILE WHERE IMAGE IS NULL";
+                        Assert.Equal(3L, command.ExecuteScalar());
                     }
                 }
                 Assert.True(File.GetLastWriteTime(drawn) > DateTime.Now.AddMinutes(-1));
