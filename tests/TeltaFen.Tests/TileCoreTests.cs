@@ -103,6 +103,42 @@ namespace TeltaFen.Tests
         }
 
         [Fact]
+        public void PreviewShowsTheTilesOfTheLevelTheWheelMovesTo()
+        {
+            // an origin at the map's top left corner: tile (0, 0) is in view at levels 2 and 1
+            CacheInfo ci = TileManager.GetCacheInfo("plain");
+            ci.TileCacheInfo.TileOrigin = new PointN(0, 20000);
+            ci.TileCacheInfo.SetRestoreBox(0, 40000, 0, 20000);
+            Store("plain", 2, 0, 0, Quarters(256));
+            Store("plain", 1, 0, 0, Quarters(512));
+            using (System.Windows.Forms.Form host = new System.Windows.Forms.Form())
+            {
+                MapView view = new MapView();
+                view.Dock = System.Windows.Forms.DockStyle.Fill;
+                host.ClientSize = new Size(600, 400);
+                host.Controls.Add(view);
+                host.Show();
+                view.Server = MapServerDispatcher.Instance;
+                view.MapName = "plain";
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var cache = (System.Collections.IDictionary)typeof(MapView).GetField("_cache", flags).GetValue(view);
+                Assert.True(Harness.WaitUntil(() => { System.Windows.Forms.Application.DoEvents(); return LoadedWidth(cache) == 256; }, 20));
+                typeof(MapView).GetMethod("MapView_MouseWheel", flags).Invoke(view, new object[] { null, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 0, 0, -120) });
+                Assert.True(Harness.WaitUntil(() => { System.Windows.Forms.Application.DoEvents(); return LoadedWidth(cache) == 512; }, 20));
+            }
+        }
+
+        private static int LoadedWidth(System.Collections.IDictionary cache)
+        {
+            lock (cache)
+            {
+                object item = cache[new Point(0, 0)];
+                Bitmap bitmap = item == null ? null : (Bitmap)item.GetType().GetField("Bitmap").GetValue(item);
+                return bitmap == null ? 0 : bitmap.Width;
+            }
+        }
+
+        [Fact]
         public void BlankAndMissingTilesAreNullAndADisabledServiceIsRefused()
         {
             Store("plain", 2, 5, 5, new byte[0]);

@@ -27,6 +27,26 @@ namespace TeltaFen.Tests
         {
             Call(form, handler, null, EventArgs.Empty);
         }
+
+        /// <summary>Runs the action, closing each message box it shows; the number closed.</summary>
+        public static int CloseMessageBoxes(Action action)
+        {
+            int closed = 0;
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        open.Close();
+                        closed++;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return closed;
+        }
     }
 
     /// <summary>The control panel and the preview against the running console (under Xvfb).</summary>
@@ -53,6 +73,19 @@ namespace TeltaFen.Tests
                     .Select(i => i.Text + "|" + i.SubItems[1].Text + "|" + i.SubItems[2].Text).ToArray();
                 string done = string.Format("{0:P1}", 1.0);
                 Assert.Equal(new[] { "city|第 3 级|" + done, "cityfile|第 3 级|" + done, "published (仅发布)|第 1 级|" + done }, rows);
+
+                // a second preview replaces the first; the trace window stays open
+                ListView list = Ui.Field<ListView>(form, "listViewState");
+                list.FocusedItem = list.Items[0];
+                Ui.Click(form, "iConsole_Click");
+                Ui.Click(form, "iPreview_Click");
+                FormPreview first = Ui.Field<FormPreview>(form, "_formPreview");
+                Ui.Click(form, "iPreview_Click");
+                Assert.True(first.IsDisposed);
+                Assert.False(Ui.Field<FormPreview>(form, "_formPreview").IsDisposed);
+                Assert.False(Ui.Field<FormTrace>(form, "_formTrace").IsDisposed);
+                Ui.Field<FormPreview>(form, "_formPreview").Close();
+                Ui.Field<FormTrace>(form, "_formTrace").Close();
             }
         }
 
@@ -110,6 +143,8 @@ namespace TeltaFen.Tests
                 tile.Text = Path.Combine(dir, "cache", "roads");
                 Ui.Field<TrackBar>(item, "trackBarLevel").Value = 5;
                 Ui.Field<CheckBox>(item, "checkBoxHighResolution").Checked = true;
+                Ui.Field<CheckBox>(item, "checkBoxMobileUpload").Checked = true;
+                Ui.Field<TextBox>(item, "textBoxMobileService").Text = "http://localhost:9000/";
                 Ui.Click(item, "iOK_Click");
                 Assert.Equal(DialogResult.OK, item.DialogResult);
                 Ui.Call(item, "FormConfigItem_Load", null, EventArgs.Empty);
@@ -118,6 +153,8 @@ namespace TeltaFen.Tests
             Assert.Equal("roads", sc.Name);
             Assert.Equal(5, sc.TileLevel);
             Assert.Equal(2, sc.HighResolution);
+            Assert.True(sc.PublishForMobile);
+            Assert.Equal("http://localhost:9000/", sc.PublishForMobileUrl);
 
             using (FormConfig form = new FormConfig())
             {
@@ -125,6 +162,11 @@ namespace TeltaFen.Tests
                 Ui.Field<TileConfig>(form, "tileConfig").TileServiceConfigs.Add(sc);
                 Ui.Call(form, "ReloadConfig");
                 Assert.Equal("roads", Ui.Field<ListView>(form, "listViewTiles").Items[0].Text);
+                // a port that is not a number is reported and nothing is saved
+                Ui.Field<TextBox>(form, "textBoxPort").Text = "80a";
+                Assert.Equal(1, Ui.CloseMessageBoxes(() => Ui.Click(form, "iSave_Click")));
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                Assert.False(File.Exists(Path.Combine(Harness.BinDir, "TeltaFen.config")));
                 Ui.Field<TextBox>(form, "textBoxPort").Text = "9090";
                 Ui.Field<CheckBox>(form, "checkBoxCompress").Checked = true;
                 Ui.Field<ComboBox>(form, "comboBoxSize").SelectedIndex = 0;
