@@ -136,10 +136,9 @@ namespace TeltaFen
             {
                 SaveConfig();
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
-                // 端口或服务数量不是整数
-                MessageBox.Show(this, ex.Message);
+                MessageBox.Show(this, "服务端口与服务数量只能为整数。");
                 return;
             }
 
