@@ -66,9 +66,7 @@ namespace TeltaFen
             // Queues maxRequestHandlers accepts up front, e.g. 30 pending BeginGetContext calls,
             // each with its own id.
             for (int i = 0; i < maxRequestHandlers; i++)
-                listener.BeginGetContext(
-                    RequestHandler,
-                    Interlocked.Increment(ref requestHandlerID));
+                QueueAccept();
             MapServerDispatcher.WriteStatus(string.Format("HTTP 正在监听，端口号为 {0}", port));
         }
 
@@ -437,11 +435,7 @@ namespace TeltaFen
                 {
                     context.Response.Close();
                 }
-                HttpListener current = listener;
-                if (current != null && current.IsListening)
-                    current.BeginGetContext(
-                        RequestHandler,
-                        Interlocked.Increment(ref requestHandlerID));
+                QueueAccept();
                 return;
             }
 
@@ -647,7 +641,16 @@ namespace TeltaFen
 
             // Re-arms exactly one accept per callback that got this far, which keeps
             // maxRequestHandlers pending. It is skipped once Stop has stopped the listener or set
-            // it to null; the field is read once, as Stop may null it at any moment.
+            // it to null.
+            QueueAccept();
+        }
+
+        /// <summary>
+        /// Queues one accept with its own id while the listener listens. The field is read once,
+        /// as Stop may null it at any moment.
+        /// </summary>
+        private void QueueAccept()
+        {
             HttpListener listening = listener;
             if (listening != null && listening.IsListening)
                 listening.BeginGetContext(

@@ -185,12 +185,8 @@ namespace TeltaFen.Tests
                 sc.TileLevel = 1;
             TileManager.Initialize();
             Directory.Delete(gone.TilePath, true);
-            MapSession session = MapServerDispatcher.Instance.AllocSession();
-            session.ProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
-            MapServer worker = new MapServer(session);
-            Assert.True(worker.Initialize(MapServerDispatcher.Instance));
-            Thread run = new Thread(worker.Run);
-            run.Start();
+            MapSession session;
+            Thread run = StartWorker(out session);
             Func<bool> done = () =>
             {
                 TilePollingState state = TilePolling.GetState("file");
@@ -230,6 +226,18 @@ namespace TeltaFen.Tests
             }
         }
 
+        /// <summary>A worker in this process, on a thread of its own, serving a new session.</summary>
+        private static Thread StartWorker(out MapSession session)
+        {
+            session = MapServerDispatcher.Instance.AllocSession();
+            session.ProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
+            MapServer worker = new MapServer(session);
+            Assert.True(worker.Initialize(MapServerDispatcher.Instance));
+            Thread run = new Thread(worker.Run);
+            run.Start();
+            return run;
+        }
+
         [Fact]
         public void BlockedLockGivesAtMostMaxCountSlots()
         {
@@ -245,12 +253,8 @@ namespace TeltaFen.Tests
         [Fact]
         public void WorkerDrawsBlankAndDrawnTilesAndRedrawsOnlyExpiredOnes()
         {
-            MapSession session = MapServerDispatcher.Instance.AllocSession();
-            session.ProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
-            MapServer worker = new MapServer(session);
-            Assert.True(worker.Initialize(MapServerDispatcher.Instance));
-            Thread run = new Thread(worker.Run);
-            run.Start();
+            MapSession session;
+            Thread run = StartWorker(out session);
             try
             {
                 // tiles 0..1 x 0..1 of 100 map units each: the shapes lie in the lower left one
