@@ -48,8 +48,8 @@ namespace TeltaFen
                 }
                 
                 StringBuilder builder = new StringBuilder();
-                foreach (string line1 in log)
-                    builder.AppendLine(line1);
+                foreach (string logLine in log)
+                    builder.AppendLine(logLine);
 
                 textBoxTrace.SuspendLayout();
                 // The whole buffer is rewritten every tick, and the caret moves to the end so the

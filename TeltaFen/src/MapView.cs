@@ -40,7 +40,7 @@ namespace TeltaFen
         /// </summary>
         private Dictionary<Point, CacheItem> _cache = new Dictionary<Point, CacheItem>();
 
-        private bool _showGird = true;
+        private bool _showGrid = true;
         private bool _darkBkgrnd = false;
         /// <summary>
         /// Divisor applied to the stored tile size and to the label font. It is kept at 1 or more.
@@ -79,8 +79,8 @@ namespace TeltaFen
         /// </summary>
         public bool ShowGrid
         {
-            get { return _showGird; }
-            set { _showGird = value; Invalidate(); }
+            get { return _showGrid; }
+            set { _showGrid = value; Invalidate(); }
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace TeltaFen
             rect.YMax = rect.YMin + height;
 
             int rmin = 0, rmax = 0, cmin = 0, cmax = 0;
-            TileGrid.CaculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
+            TileGrid.CalculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
                 _tileSize.Width, _tileSize.Height, rect.XMin, rect.XMax, rect.YMin, rect.YMax,
                 out rmin, out rmax, out cmin, out cmax);
             UpdateCache(_lod.LevelID, rmin, rmax, cmin, cmax);
@@ -298,10 +298,10 @@ namespace TeltaFen
                     }
                     if (request)
                     {
-                        RequestTileCacheCallback r1 = new RequestTileCacheCallback(RequestTileCache);
+                        RequestTileCacheCallback requestTile = new RequestTileCacheCallback(RequestTileCache);
                         // BeginInvoke runs RequestTileCache on a thread-pool thread, with the
                         // level, row and column captured at this moment.
-                        r1.BeginInvoke(_mapName, level, r, c,null, null);
+                        requestTile.BeginInvoke(_mapName, level, r, c,null, null);
                     }
                 }
             }
@@ -490,7 +490,7 @@ namespace TeltaFen
             rect.YMax = rect.YMin + height;
 
             int rmin = 0, rmax = 0, cmin = 0, cmax = 0;
-            TileGrid.CaculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
+            TileGrid.CalculateTileIDRange(_origin.X, _origin.Y, _lod.Resolution,
                 _tileSize.Width, _tileSize.Height, rect.XMin, rect.XMax, rect.YMin, rect.YMax,
                 out rmin, out rmax, out cmin, out cmax);
             
@@ -500,12 +500,12 @@ namespace TeltaFen
                 for (int c = cmin; c <= cmax; c++)
                 {
                     //计算显示范围
-                    TileGrid.CaculateXYRange(_origin.X, _origin.Y, _lod.Resolution
+                    TileGrid.CalculateXYRange(_origin.X, _origin.Y, _lod.Resolution
                         , _tileSize.Width, _tileSize.Height, r, c, ref xmin, ref xmax, ref ymin, ref ymax);
-                    Rectangle rect1 = Lp2Dp(new RectN(xmin, xmax, ymin, ymax));
+                    Rectangle tileRect = Lp2Dp(new RectN(xmin, xmax, ymin, ymax));
                     // The size is set to the tile size, so every drawn tile has the same
                     // dimensions whatever the rounding in Lp2Dp gives.
-                    rect1.Size = _tileSize;
+                    tileRect.Size = _tileSize;
 
                     //找到缓存
                     Point location = new Point(c, r);
@@ -520,7 +520,7 @@ namespace TeltaFen
                     if (item.Bitmap != null)
                     {
                         e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-                        e.Graphics.DrawImage(item.Bitmap, rect1);
+                        e.Graphics.DrawImage(item.Bitmap, tileRect);
                     }
                     else if (item.Exception != null)
                     {
@@ -528,30 +528,30 @@ namespace TeltaFen
                         {
                             sf.Alignment = StringAlignment.Center;
                             sf.LineAlignment = StringAlignment.Near;
-                            Rectangle rect2 = rect1;
+                            Rectangle textRect = tileRect;
                             // Error text goes in the lower half of the tile and the grid label in the
                             // second quarter from the top, so the two do not overlap.
-                            int h2 = rect2.Height / 4;
-                            rect2.Y = rect2.Y + h2 * 2;
-                            rect2.Height = h2 * 2;
-                            e.Graphics.DrawString(item.Exception.Message, Font, Brushes.Red, rect2, sf);
+                            int quarter = textRect.Height / 4;
+                            textRect.Y = textRect.Y + quarter * 2;
+                            textRect.Height = quarter * 2;
+                            e.Graphics.DrawString(item.Exception.Message, Font, Brushes.Red, textRect, sf);
                         }
                     }
 
                     //绘制注记
-                    if (_showGird)
+                    if (_showGrid)
                     {
                         using (StringFormat sf = new StringFormat())
                         {
                             sf.Alignment = StringAlignment.Center;
                             sf.LineAlignment = StringAlignment.Far;
-                            Rectangle rect2 = rect1;
-                            int h2 = rect2.Height / 4;
-                            rect2.Y = rect2.Y + h2;
-                            rect2.Height = h2;
-                            e.Graphics.DrawString(String.Format("L{0} R{1} C{2}", _lod.LevelID, r, c), _markFont, Brushes.DarkGray, rect2, sf);
-                            if (_darkBkgrnd) e.Graphics.DrawRectangle(Pens.LightGreen, rect1);
-                            else e.Graphics.DrawRectangle(Pens.DarkGreen, rect1);
+                            Rectangle textRect = tileRect;
+                            int quarter = textRect.Height / 4;
+                            textRect.Y = textRect.Y + quarter;
+                            textRect.Height = quarter;
+                            e.Graphics.DrawString(String.Format("L{0} R{1} C{2}", _lod.LevelID, r, c), _markFont, Brushes.DarkGray, textRect, sf);
+                            if (_darkBkgrnd) e.Graphics.DrawRectangle(Pens.LightGreen, tileRect);
+                            else e.Graphics.DrawRectangle(Pens.DarkGreen, tileRect);
                         }
                     }
                 }

@@ -134,10 +134,10 @@ namespace TeltaFen
                     tile.Seek(0, SeekOrigin.Begin);
                     while (true)
                     {
-                        int get_count = tile.Read(buffer, 0, buffer.Length);
-                        if (get_count < 1)
+                        int readCount = tile.Read(buffer, 0, buffer.Length);
+                        if (readCount < 1)
                             break;
-                        context.Response.OutputStream.Write(buffer, 0, get_count);
+                        context.Response.OutputStream.Write(buffer, 0, readCount);
                     }
                 }
             }
@@ -276,7 +276,7 @@ namespace TeltaFen
         /// then nests the result in the capabilities template; a disabled service throws as in the
         /// JSON handler.
         /// </summary>
-        public bool RequestWtmsMetaHandler(IAsyncResult result, HttpListenerContext context, string name)
+        public bool RequestWmtsMetaHandler(IAsyncResult result, HttpListenerContext context, string name)
         {
             MapServerDispatcher.WriteRequest(
                 string.Format("({0:D4}) 瓦片“{1}”的 OGC 元数据", result.AsyncState, name));
@@ -320,7 +320,7 @@ namespace TeltaFen
                     // For each level, computes the column and row range of the advertised tiles
                     // (small tiles, high resolution) that cover the extent; e.g. columns 3 to 10
                     // give a span of 8.
-                    TileGrid.CaculateTileIDRange(cacheInfo.TileCacheInfo.TileOrigin.X, cacheInfo.TileCacheInfo.TileOrigin.Y,
+                    TileGrid.CalculateTileIDRange(cacheInfo.TileCacheInfo.TileOrigin.X, cacheInfo.TileCacheInfo.TileOrigin.Y,
                         lodInfo.Resolution / multiple, cacheInfo.TileCacheInfo.TileCols / (useSmallTile ? 2 : 1), cacheInfo.TileCacheInfo.TileRows / (useSmallTile ? 2 : 1),
                         initialExtentXMin, initialExtentXMax, initialExtentYMin, initialExtentYMax,
                         out minRow, out  maxRow, out  minCol, out  maxCol);
@@ -518,7 +518,7 @@ namespace TeltaFen
                             switch (args["request"].ToLower())
                             {
                                 case "getcapabilities":
-                                    handled = RequestWtmsMetaHandler(result, context, name);
+                                    handled = RequestWmtsMetaHandler(result, context, name);
                                     break;
                                 case "gettile":
                                     // For GetTile, the service name comes from tilematrixset
@@ -534,10 +534,10 @@ namespace TeltaFen
 
                     case "cityinterface":
                         {
-                            // bl is true when the path is not a tile or metadata address, that is,
+                            // notTileAddress is true when the path is not a tile or metadata address, that is,
                             // when it lacks the fixed Services/…/REST/TileREST.svc prefix with
                             // MapServer at index 7.
-                            bool bl = !(
+                            bool notTileAddress = !(
                                 rawUrls.Length > 7
                                 && string.Compare(rawUrls[2], "Services", true) == 0
                                 && string.Compare(rawUrls[3], "Peldavia_MapGISCitySvr_Tile", true) == 0
@@ -545,7 +545,7 @@ namespace TeltaFen
                                 && string.Compare(rawUrls[5], "TileREST.svc", true) == 0
                                 && string.Compare(rawUrls[7], "MapServer", true) == 0
                             );
-                            if (!bl)
+                            if (!notTileAddress)
                             {
                                 string name = rawUrls[6];
                                 // Twelve or more segments mean a tile request, with level, row and

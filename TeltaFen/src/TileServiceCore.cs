@@ -116,7 +116,7 @@ namespace TeltaFen
 
         public void Stop()
         {
-            TileProcess.Unintialize();
+            TileProcess.Uninitialize();
 
             // 停止期间不再检查配置，再次启动时恢复
             if (timerCheck != null)

@@ -16,7 +16,7 @@ namespace TeltaFen
         private MapSession session;
 
         [DllImport(@"optipng.dll", EntryPoint = "sdk_opng_init")]
-        private static extern void OptipngInitialze();
+        private static extern void OptipngInitialize();
 
         [DllImport(@"optipng.dll", EntryPoint = "sdk_opng_parse_args")]
         private static extern void OptipngParse(int argc, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPStr)] string[] argv);

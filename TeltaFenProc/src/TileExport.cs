@@ -165,7 +165,7 @@ namespace TeltaFen
       {
         LODInfo lod = ci.TileCacheInfo.LODInfos[i];
         int rowFrom, rowTo, colFrom, colTo;
-        TileGrid.CaculateTileIDRange(
+        TileGrid.CalculateTileIDRange(
           tileX0
           , tileY0
           , lod.Resolution
@@ -231,7 +231,7 @@ namespace TeltaFen
           state.CurrentLevel = i;
 
           int rowFrom, rowTo, colFrom, colTo;
-          TileGrid.CaculateTileIDRange(
+          TileGrid.CalculateTileIDRange(
             tileX0
             , tileY0
             , lod.Resolution

@@ -13,7 +13,7 @@ namespace TeltaFen
         public String Name = "动态裁剪瓦片";
 
         [XmlElement("unit")]
-        public String Uint= "meter";
+        public String Unit= "meter";
         [XmlElement("boundbox")]
         public string BoundBox ="";
 

@@ -10,7 +10,7 @@ namespace TeltaFen
         /// <summary>
         /// 计算覆盖范围的瓦片行列号区间
         /// </summary>
-        public static void CaculateTileIDRange(double originX, double originY, double resolution, int tileCols, int tileRows,
+        public static void CalculateTileIDRange(double originX, double originY, double resolution, int tileCols, int tileRows,
             double xmin, double xmax, double ymin, double ymax, out int rowFrom, out int rowTo, out int colFrom, out int colTo)
         {
             double tileWidth = tileCols * resolution;
@@ -24,7 +24,7 @@ namespace TeltaFen
         /// <summary>
         /// 计算一个瓦片的范围
         /// </summary>
-        public static void CaculateXYRange(double originX, double originY, double resolution, int tileCols, int tileRows,
+        public static void CalculateXYRange(double originX, double originY, double resolution, int tileCols, int tileRows,
             int row, int col, ref double xmin, ref double xmax, ref double ymin, ref double ymax)
         {
             xmin = originX + col * tileCols * resolution;

@@ -206,8 +206,8 @@ namespace TeltaFen
                 dpi = ci.TileCacheInfo.DPI;
             }
             double xmin = 0, xmax = 0, ymin = 0, ymax = 0, unused = 0;
-            TileGrid.CaculateXYRange(originX, originY, resolution, tileCols, tileRows, rowFrom, colFrom, ref xmin, ref unused, ref unused, ref ymax);
-            TileGrid.CaculateXYRange(originX, originY, resolution, tileCols, tileRows, rowTo, colTo, ref unused, ref xmax, ref ymin, ref unused);
+            TileGrid.CalculateXYRange(originX, originY, resolution, tileCols, tileRows, rowFrom, colFrom, ref xmin, ref unused, ref unused, ref ymax);
+            TileGrid.CalculateXYRange(originX, originY, resolution, tileCols, tileRows, rowTo, colTo, ref unused, ref xmax, ref ymin, ref unused);
             int tileWidth = tileCols * highResolution, tileHeight = tileRows * highResolution;
 
             MapSession session = MapServerDispatcher.Instance.LockSession();

@@ -104,19 +104,19 @@ namespace TeltaFen
                 state.XMax = xmax;
                 state.YMin = ymin;
                 state.YMax = ymax;
-                CacheInfo cachInfo = TileManager.GetCacheInfo(name);
-                lock (cachInfo)
+                CacheInfo cacheInfo = TileManager.GetCacheInfo(name);
+                lock (cacheInfo)
                 {                     
-                    cachInfo.TileCacheInfo.LODInfos.Sort();
-                    double originX = cachInfo.TileCacheInfo.TileOrigin.X, originY = cachInfo.TileCacheInfo.TileOrigin.Y;
-                    int tileCols = cachInfo.TileCacheInfo.TileCols, tileRows = cachInfo.TileCacheInfo.TileRows;
-                    state.TotalLevels = Math.Min(cachInfo.TileCacheInfo.LODInfos.Count, scf.TileLevel - cachInfo.TileCacheInfo.LODInfos[0].LevelID);
+                    cacheInfo.TileCacheInfo.LODInfos.Sort();
+                    double originX = cacheInfo.TileCacheInfo.TileOrigin.X, originY = cacheInfo.TileCacheInfo.TileOrigin.Y;
+                    int tileCols = cacheInfo.TileCacheInfo.TileCols, tileRows = cacheInfo.TileCacheInfo.TileRows;
+                    state.TotalLevels = Math.Min(cacheInfo.TileCacheInfo.LODInfos.Count, scf.TileLevel - cacheInfo.TileCacheInfo.LODInfos[0].LevelID);
 
                     for (int i = 0; i < state.TotalLevels; i++)
                     {
-                        LODInfo lodInfo = cachInfo.TileCacheInfo.LODInfos[i];
+                        LODInfo lodInfo = cacheInfo.TileCacheInfo.LODInfos[i];
                         int rowFrom, rowTo, colFrom, colTo;
-                        TileGrid.CaculateTileIDRange(originX, originY, lodInfo.Resolution, tileCols, tileRows,
+                        TileGrid.CalculateTileIDRange(originX, originY, lodInfo.Resolution, tileCols, tileRows,
                             xmin, xmax, ymin, ymax, out rowFrom, out rowTo, out colFrom, out colTo);
                         TilePollingLevelState levelState = new TilePollingLevelState();
                         levelState.LevelID = lodInfo.LevelID;
@@ -149,20 +149,20 @@ namespace TeltaFen
                     string name = scf.Name;
                     DateTime expired = scf.Expired;
                     int highResolution = Math.Max(1, scf.HighResolution);
-                    CacheInfo cachInfo = TileManager.GetCacheInfo(name);
+                    CacheInfo cacheInfo = TileManager.GetCacheInfo(name);
                     double resolution = 0;
                     int level = 0;
                     double originX = 0, originY = 0;
                     int tileCols = 0, tileRows = 0;
-                    lock (cachInfo)
+                    lock (cacheInfo)
                     {
-                        if (i >= cachInfo.TileCacheInfo.LODInfos.Count) continue;
-                        resolution = cachInfo.TileCacheInfo.LODInfos[i].Resolution;
-                        level = cachInfo.TileCacheInfo.LODInfos[i].LevelID;
-                        originX = cachInfo.TileCacheInfo.TileOrigin.X;
-                        originY = cachInfo.TileCacheInfo.TileOrigin.Y;
-                        tileCols = cachInfo.TileCacheInfo.TileCols;
-                        tileRows = cachInfo.TileCacheInfo.TileRows;
+                        if (i >= cacheInfo.TileCacheInfo.LODInfos.Count) continue;
+                        resolution = cacheInfo.TileCacheInfo.LODInfos[i].Resolution;
+                        level = cacheInfo.TileCacheInfo.LODInfos[i].LevelID;
+                        originX = cacheInfo.TileCacheInfo.TileOrigin.X;
+                        originY = cacheInfo.TileCacheInfo.TileOrigin.Y;
+                        tileCols = cacheInfo.TileCacheInfo.TileCols;
+                        tileRows = cacheInfo.TileCacheInfo.TileRows;
                     }
                     if (level >= scf.TileLevel) continue;
                     TilePollingState state;
@@ -174,7 +174,7 @@ namespace TeltaFen
                         state.CurrentLevelId = level;
                     }
                     int rowFrom, rowTo, colFrom, colTo;
-                    TileGrid.CaculateTileIDRange(originX, originY, resolution, tileCols, tileRows,
+                    TileGrid.CalculateTileIDRange(originX, originY, resolution, tileCols, tileRows,
                         state.XMin, state.XMax, state.YMin, state.YMax, out rowFrom, out rowTo, out colFrom, out colTo);
                     //开始该级别缓存（除非完全命中步进将按1进行）
                     if (scf.Speed < 2) scf.Speed = 1;

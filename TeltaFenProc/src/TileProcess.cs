@@ -54,7 +54,7 @@ namespace TeltaFen
             TilePolling.Start();
         }
 
-        public static void Unintialize()
+        public static void Uninitialize()
         {
             if (delayTimer != null)
             {

@@ -112,7 +112,7 @@ namespace TeltaFen.Tests
             {
                 if (lod.LevelID >= tileLevel) continue;
                 int rowFrom, rowTo, colFrom, colTo;
-                TileGrid.CaculateTileIDRange(ci.TileCacheInfo.TileOrigin.X, ci.TileCacheInfo.TileOrigin.Y, lod.Resolution,
+                TileGrid.CalculateTileIDRange(ci.TileCacheInfo.TileOrigin.X, ci.TileCacheInfo.TileOrigin.Y, lod.Resolution,
                     ci.TileCacheInfo.TileCols, ci.TileCacheInfo.TileRows, 0, 40000, 0, 20000, out rowFrom, out rowTo, out colFrom, out colTo);
                 for (int r = rowFrom; r <= rowTo; r++)
                     for (int c = colFrom; c <= colTo; c++)

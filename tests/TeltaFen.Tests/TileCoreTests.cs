@@ -69,12 +69,12 @@ namespace TeltaFen.Tests
         public void TileRangeHasItsOriginTopLeftWithRowsGrowingDownward()
         {
             int rowFrom, rowTo, colFrom, colTo;
-            TileGrid.CaculateTileIDRange(0, 100, 1, 10, 10, 0, 25, 60, 100, out rowFrom, out rowTo, out colFrom, out colTo);
+            TileGrid.CalculateTileIDRange(0, 100, 1, 10, 10, 0, 25, 60, 100, out rowFrom, out rowTo, out colFrom, out colTo);
             Assert.Equal(new[] { 0, 3, 0, 2 }, new[] { rowFrom, rowTo, colFrom, colTo });
-            TileGrid.CaculateTileIDRange(0, 100, 2, 10, 10, -5, 20, 55, 65, out rowFrom, out rowTo, out colFrom, out colTo);
+            TileGrid.CalculateTileIDRange(0, 100, 2, 10, 10, -5, 20, 55, 65, out rowFrom, out rowTo, out colFrom, out colTo);
             Assert.Equal(new[] { 1, 2, -1, 0 }, new[] { rowFrom, rowTo, colFrom, colTo });
             double xmin = 0, xmax = 0, ymin = 0, ymax = 0;
-            TileGrid.CaculateXYRange(0, 100, 1, 10, 10, 1, 2, ref xmin, ref xmax, ref ymin, ref ymax);
+            TileGrid.CalculateXYRange(0, 100, 1, 10, 10, 1, 2, ref xmin, ref xmax, ref ymin, ref ymax);
             Assert.Equal(new double[] { 20, 30, 80, 90 }, new[] { xmin, xmax, ymin, ymax });
         }
 
