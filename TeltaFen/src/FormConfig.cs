@@ -103,7 +103,7 @@ namespace TeltaFen
             else
                 tileConfig.Concurrent = 0;
 
-            tileConfig.CompressLevel = checkBoxCompress.Checked ? (byte)1 : (byte)0;
+            tileConfig.CompressLevel = checkBoxCompress.Checked ? 1 : 0;
 
             switch (comboBoxSize.SelectedIndex)
             {

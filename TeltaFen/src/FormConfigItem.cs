@@ -372,7 +372,7 @@ namespace TeltaFen
             {
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (server == null)
                     throw new Exception();
                 TilePollingState p = server.GetPollingState(serviceConfig.Name);
@@ -391,7 +391,7 @@ namespace TeltaFen
                 }
                 else
                 {
-                    labelPercentage.Text = String.Format("{0:P0}", (double)p.CurrentTileCount / (double)p.TotalTileCount);
+                    labelPercentage.Text = String.Format("{0:P0}", (double)p.CurrentTileCount / p.TotalTileCount);
                     labelState.Text = String.Format(TeltaFen.Properties.Resources.TileState, p.CurrentLevelId + 1);
                     progressBar.Value = (int)Math.Round(p.CurrentTileCount * 1000.0 / p.TotalTileCount);
                     labelState.Visible = true;

@@ -57,7 +57,7 @@ namespace TeltaFen
             {
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if(server==null)
                     throw new Exception("服务异常终止");
                 sessionId = server.AllocExportSession(entry);
@@ -86,7 +86,7 @@ namespace TeltaFen
             {
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (server == null)
                     throw new Exception("服务异常终止");
                 TileExportState state = server.GetExportState(sessionId);

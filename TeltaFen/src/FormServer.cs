@@ -116,7 +116,7 @@ namespace TeltaFen
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
 
-                _server = TileRemoting.GetServer("localhost", "CivTile");
+                _server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
 
                 // Service not reachable yet: returning here skips the visibility updates below, so
                 // the window keeps its current layout until a later tick.
@@ -212,7 +212,7 @@ namespace TeltaFen
                         item.SubItems[1].Text = string.Format("第 {0} 级", level + 1);
                         // Double division means a zero total gives a non-numeric percentage
                         // instead of an exception.
-                        item.SubItems[2].Text = string.Format("{0:P1}", (double)current / (double)total);
+                        item.SubItems[2].Text = string.Format("{0:P1}", (double)current / total);
                     }
                     else
                     {
@@ -257,7 +257,7 @@ namespace TeltaFen
             Stopwatch sw = Stopwatch.StartNew();
             while (true)
             {
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (server == null)
                 {
                     if (sw.ElapsedMilliseconds > 60000)
@@ -358,7 +358,7 @@ namespace TeltaFen
                     Stopwatch sw = Stopwatch.StartNew();
                     while (controller != null && sw.ElapsedMilliseconds <= 60000)
                     {
-                        MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                        MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                         if (server == null)
                         {
                             Thread.Sleep(10);
@@ -397,7 +397,7 @@ namespace TeltaFen
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
 
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (server == null) throw new Exception("服务未启动。");
                 // A second click while the trace window is open closes it, so the button works as
                 // a toggle.
@@ -437,7 +437,7 @@ namespace TeltaFen
                 if (!TileRemoting.IsClientInitialized())
                     TileRemoting.InitializeClient("localhost");
 
-                MapServerDispatcher server = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher server = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (server == null) throw new Exception("服务未启动。");
                 // A preview already open is closed; its close handler clears the field.
                 if (_formPreview != null)

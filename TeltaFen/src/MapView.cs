@@ -166,12 +166,11 @@ namespace TeltaFen
             _origin.X = _ci.TileCacheInfo.TileOrigin.X;
             _origin.Y = _ci.TileCacheInfo.TileOrigin.Y;
             _lods.Clear();
-            LODInfo l;
             foreach (LODInfo lod in _ci.TileCacheInfo.LODInfos)
             {
                 // Levels are copied into new LODInfo objects, so sorting does not reorder the
                 // cache info's own list.
-                l = new LODInfo();
+                LODInfo l = new LODInfo();
                 l.LevelID = lod.LevelID;
                 l.Scale = lod.Scale;
                 l.Resolution = lod.Resolution;

@@ -146,7 +146,7 @@ namespace TeltaFen
             // triggered from here.
             while (DateTime.Now - dt < TimeSpan.FromSeconds(10))
             {
-                MapServerDispatcher dis = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher dis = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
                 if (dis == null) Thread.Sleep(10);
                 else
                 {

@@ -117,14 +117,11 @@ namespace TeltaFen
                         context.Response.Close();
                         return true;
                     }
-                    using (MemoryStream bufferStream = new MemoryStream())
-                    {
-                        // Sends the embedded blank image with its exact length, so a missing tile
-                        // still arrives as a PNG.
-                        byte[] blank_512x512 = Properties.Resources.Blank_512x512;
-                        context.Response.ContentLength64 = (long)blank_512x512.Length;
-                        context.Response.OutputStream.Write(blank_512x512, 0, blank_512x512.Length);
-                    }
+                    // Sends the embedded blank image with its exact length, so a missing tile
+                    // still arrives as a PNG.
+                    byte[] blank_512x512 = Properties.Resources.Blank_512x512;
+                    context.Response.ContentLength64 = blank_512x512.Length;
+                    context.Response.OutputStream.Write(blank_512x512, 0, blank_512x512.Length);
                 }
                 else
                 {
@@ -262,7 +259,7 @@ namespace TeltaFen
             // The content length is the UTF-8 byte count, not the character count, because the
             // text contains Chinese characters.
             byte[] buffer = Encoding.UTF8.GetBytes(objRepBuilder.ToString());
-            context.Response.ContentLength64 = (long)buffer.Length;
+            context.Response.ContentLength64 = buffer.Length;
             context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentEncoding = Encoding.UTF8;
             context.Response.OutputStream.Write(buffer, 0, buffer.Length);
@@ -357,7 +354,7 @@ namespace TeltaFen
                 string.Format(Properties.Resources.wmtsGetCapabilities, context.Request.UserHostName,
                 name, objLayerBuilder, objRepBuilder));
 
-            context.Response.ContentLength64 = (long)buffer.Length;
+            context.Response.ContentLength64 = buffer.Length;
             context.Response.ContentType = "text/xml";
             context.Response.ContentEncoding = Encoding.UTF8;
             context.Response.OutputStream.Write(buffer, 0, buffer.Length);
@@ -398,7 +395,7 @@ namespace TeltaFen
                 strTileList = "[]";
             }
             byte[] buffer = Encoding.UTF8.GetBytes(strTileList);
-            context.Response.ContentLength64 = (long)buffer.Length;
+            context.Response.ContentLength64 = buffer.Length;
             context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentEncoding = Encoding.UTF8;
             context.Response.OutputStream.Write(buffer, 0, buffer.Length);
@@ -589,7 +586,7 @@ namespace TeltaFen
                                 // can declare its exact length.
                                 Properties.Resources.favicon.Save(ms);
                                 byte[] buffer = ms.ToArray();
-                                context.Response.ContentLength64 = (long)buffer.Length;
+                                context.Response.ContentLength64 = buffer.Length;
                                 context.Response.ContentType = "application/octet-stream";
                                 context.Response.OutputStream.Write(buffer, 0, buffer.Length);
                                 context.Response.OutputStream.Close();
@@ -604,7 +601,7 @@ namespace TeltaFen
                             MapServerDispatcher.WriteRequest("crossdomain.xml");
                             // Serves the embedded cross-domain policy XML, encoded as UTF-8.
                             byte[] buffer = Encoding.UTF8.GetBytes(Properties.Resources.crossdomain);
-                            context.Response.ContentLength64 = (long)buffer.Length;
+                            context.Response.ContentLength64 = buffer.Length;
                             context.Response.ContentType = "text/xml";
                             context.Response.ContentEncoding = Encoding.UTF8;
                             context.Response.OutputStream.Write(buffer, 0, buffer.Length);

@@ -89,7 +89,7 @@ namespace TeltaFen
             {
                 remoting = new TileRemoting(0);
                 TileRemoting.InitializeClient("localhost");
-                MapServerDispatcher dispatcher = TileRemoting.GetServer("localhost", "CivTile");
+                MapServerDispatcher dispatcher = TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
 
                 TileManager.Initialize();
 

@@ -143,7 +143,6 @@ namespace TeltaFen
                         {
                             case TilePaintType.Bitmap:
                                 {
-                                    Stopwatch sw = Stopwatch.StartNew();
                                     stopWatchSum.Start();
                                     tilePaintParam.Bitmap = painters[tilePaintParam.Name].DrawTileBitmap(
                                     tilePaintParam.XMin, tilePaintParam.YMin, tilePaintParam.XMax, tilePaintParam.YMax,
@@ -253,12 +252,9 @@ namespace TeltaFen
 
         public void session_EventSave(byte[] buffer, string tilePath, DateTime expired, int compressLevel, int tileWidth, int tileHeight, int level, int rowFrom, int colFrom, int rowTo, int colTo)
         {
-            MemoryStream sourceStream = null;
-            Bitmap sourceImage = null;
-            BitmapData sourceData = null;
-            sourceStream = new MemoryStream(buffer);
-            sourceImage = (Bitmap)Bitmap.FromStream(sourceStream);
-            sourceData = sourceImage.LockBits(new Rectangle(0, 0, sourceImage.Width, sourceImage.Height), ImageLockMode.ReadOnly, sourceImage.PixelFormat);
+            MemoryStream sourceStream = new MemoryStream(buffer);
+            Bitmap sourceImage = (Bitmap)Bitmap.FromStream(sourceStream);
+            BitmapData sourceData = sourceImage.LockBits(new Rectangle(0, 0, sourceImage.Width, sourceImage.Height), ImageLockMode.ReadOnly, sourceImage.PixelFormat);
 
             List<string> cacheFiles = new List<string>();
             for (int r = rowFrom; r <= rowTo; r++)
@@ -302,7 +298,7 @@ namespace TeltaFen
                             bool isWhite = true;
                             for (int i = iPixelSize - 1; i < tileBuffer.Length; i += iPixelSize)
                             {
-                                if (tileBuffer[i] != (byte)0)
+                                if (tileBuffer[i] != 0)
                                 {
                                     isWhite = false;
                                     break;
@@ -381,8 +377,7 @@ namespace TeltaFen
             #endregion
             isBusy = false;
 
-            BitmapData sourceData = null;
-            sourceData = sourceImage.LockBits(new Rectangle(0, 0, sourceImage.Width, sourceImage.Height), ImageLockMode.ReadOnly, sourceImage.PixelFormat);
+            BitmapData sourceData = sourceImage.LockBits(new Rectangle(0, 0, sourceImage.Width, sourceImage.Height), ImageLockMode.ReadOnly, sourceImage.PixelFormat);
             if (cacheAsFile)
             {
                 #region 缓存为文件
@@ -439,7 +434,7 @@ namespace TeltaFen
                                         bool isWhite = true;
                                         for (int i = iPixelSize - 1; i < tileBuffer.Length; i += iPixelSize)
                                         {
-                                            if (tileBuffer[i] != (byte)0)
+                                            if (tileBuffer[i] != 0)
                                             {
                                                 isWhite = false;
                                                 break;
@@ -625,7 +620,7 @@ namespace TeltaFen
                                 bool isWhite = true;
                                 for (int i = iPixelSize - 1; i < tileBuffer.Length; i += iPixelSize)
                                 {
-                                    if (tileBuffer[i] != (byte)0)
+                                    if (tileBuffer[i] != 0)
                                     {
                                         isWhite = false;
                                         break;

@@ -13,10 +13,9 @@ namespace TeltaFen
     [STAThread]
     static void Main()
     {
-      Process current = Process.GetCurrentProcess();
       string[] args = Environment.GetCommandLineArgs();
       string host = "localhost";
-      string port = "CivTile";
+      string port = TileRemoting.DefaultPortName;
       foreach (string arg in args)
       {
         if (arg.StartsWith("host:"))
@@ -46,8 +45,7 @@ namespace TeltaFen
           return;
         }
         mapSession.ProcessID = Process.GetCurrentProcess().Id;
-        MapServer mapServer;
-        mapServer = new MapServer(mapSession);
+        MapServer mapServer = new MapServer(mapSession);
         if (!mapServer.Initialize(server))
         {
           sem.Release();

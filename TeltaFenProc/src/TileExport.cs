@@ -338,7 +338,7 @@ namespace TeltaFen
       meta.BoundBox = string.Format("{0} {1} {2} {3}", xmin, ymin, xmax, ymax);
       meta.TileWidth = ci.TileCacheInfo.TileCols * highResolution;
       meta.TileHeight = ci.TileCacheInfo.TileRows * highResolution;
-      meta.HighResolution = highResolution > 1 ? true : false;
+      meta.HighResolution = highResolution > 1;
       for (int i = 0; i < levelCount; ++i)
       {
         LODInfo lod = ci.TileCacheInfo.LODInfos[i];

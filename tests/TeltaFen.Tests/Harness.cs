@@ -86,7 +86,7 @@ namespace TeltaFen.Tests
         {
             if (!TileRemoting.IsClientInitialized())
                 TileRemoting.InitializeClient("localhost");
-            return TileRemoting.GetServer("localhost", "CivTile");
+            return TileRemoting.GetServer("localhost", TileRemoting.DefaultPortName);
         }
 
         /// <summary>The body of a GET; throws WebException where the connection is aborted.</summary>
