@@ -287,8 +287,8 @@ namespace TeltaFen
 
             // Fragments are built as strings first because they are passed as arguments into the
             // outer templates.
-            string objLayerBuilder = "";
-            string objRepBuilder = "";
+            string layerXml = "";
+            string tileMatrixSetXml = "";
 
             TilePollingState pollingState = TilePolling.GetState(name);
             double initialExtentXMin = pollingState.XMin;
@@ -301,7 +301,7 @@ namespace TeltaFen
             {
                 // The request's host name goes into the layer template, so the layer text carries
                 // the host the client addressed.
-                objLayerBuilder += string.Format(Properties.Resources.wmtsLayer,
+                layerXml += string.Format(Properties.Resources.wmtsLayer,
                     name,
                     initialExtentXMin,
                     initialExtentYMin,
@@ -345,14 +345,14 @@ namespace TeltaFen
                 }
                 // All level fragments are concatenated and placed in the tile-matrix-set template
                 // together with the service name.
-                objRepBuilder += string.Format(Properties.Resources.wmtsTileMatrixSet, name, tilematrix);
+                tileMatrixSetXml += string.Format(Properties.Resources.wmtsTileMatrixSet, name, tilematrix);
             }
 
             // The outer template receives the host, the service name, the layer fragment and the
             // matrix set; encoding to UTF-8 first gives the exact byte length.
             byte[] buffer = Encoding.UTF8.GetBytes(
                 string.Format(Properties.Resources.wmtsGetCapabilities, context.Request.UserHostName,
-                name, objLayerBuilder, objRepBuilder));
+                name, layerXml, tileMatrixSetXml));
 
             context.Response.ContentLength64 = buffer.Length;
             context.Response.ContentType = "text/xml";

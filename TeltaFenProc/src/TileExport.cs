@@ -250,26 +250,26 @@ namespace TeltaFen
           {
             // 查文件型瓦片库
             string connstr = string.Format("Data Source={0}", srcDir);
-            SQLiteConnection stileCon = new SQLiteConnection(connstr);
+            SQLiteConnection srcCon = new SQLiteConnection(connstr);
             try
             {
-              stileCon.Open();
-              using (SQLiteCommand stileCom = stileCon.CreateCommand())
+              srcCon.Open();
+              using (SQLiteCommand srcCom = srcCon.CreateCommand())
               {
-                stileCom.CommandText = "SELECT ROW, COL, IMAGE FROM TILE WHERE LEVEL=@level";
-                stileCom.Parameters.AddWithValue("@level", lod.LevelID);
-                using (SQLiteDataReader datar = stileCom.ExecuteReader())
+                srcCom.CommandText = "SELECT ROW, COL, IMAGE FROM TILE WHERE LEVEL=@level";
+                srcCom.Parameters.AddWithValue("@level", lod.LevelID);
+                using (SQLiteDataReader reader = srcCom.ExecuteReader())
                 {
-                  while (datar.Read())
+                  while (reader.Read())
                   {
                     state.CurrentTile++;
-                    if (datar[2] == DBNull.Value)
+                    if (reader[2] == DBNull.Value)
                       continue;
                     com.Parameters.Clear();
                     com.Parameters.AddWithValue("@level", i);
-                    com.Parameters.AddWithValue("@row", datar[0]);
-                    com.Parameters.AddWithValue("@col", datar[1]);
-                    com.Parameters.AddWithValue("@tileData", datar[2]);
+                    com.Parameters.AddWithValue("@row", reader[0]);
+                    com.Parameters.AddWithValue("@col", reader[1]);
+                    com.Parameters.AddWithValue("@tileData", reader[2]);
                     com.ExecuteNonQuery();
                   }
                 }
@@ -277,7 +277,7 @@ namespace TeltaFen
             }
             finally
             {
-              stileCon.Dispose();
+              srcCon.Dispose();
             }
           }
           else
@@ -287,8 +287,8 @@ namespace TeltaFen
               for (int col = colFrom; col <= colTo; ++col)
               {
                 state.CurrentTile++;
-                string pz = Path.Combine(srcDir, string.Format(@"L{0:D2}\R{1:x8}", lod.LevelID, row));
-                string finalPath = Path.Combine(pz, string.Format(@"C{0:x8}.PNG", col));
+                string rowDir = Path.Combine(srcDir, string.Format(@"L{0:D2}\R{1:x8}", lod.LevelID, row));
+                string finalPath = Path.Combine(rowDir, string.Format(@"C{0:x8}.PNG", col));
                 if (!File.Exists(finalPath))
                   continue;
                 com.Parameters.Clear();
